@@ -1,0 +1,6 @@
+public enum GraphUpdateThreading
+{
+	UnityThread,
+	SeparateThread,
+	SeparateAndUnityInit
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GuiPayments : MonoBehaviour
+{
+	void Start(){}
+	
+	void Update(){}
+}

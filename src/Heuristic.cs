@@ -1,0 +1,7 @@
+public enum Heuristic
+{
+	Manhattan,
+	DiagonalManhattan,
+	Euclidean,
+	None
+}

@@ -1,0 +1,3 @@
+using Pathfinding;
+
+public delegate void NodeDelegate(GraphNode node);

@@ -1,0 +1,4 @@
+using System;
+using Pathfinding;
+
+public delegate void OnScanStatus(Progress progress);

@@ -1,0 +1,8 @@
+public enum PathState
+{
+	Created,
+	PathQueue,
+	Processing,
+	ReturnQueue,
+	Returned
+}

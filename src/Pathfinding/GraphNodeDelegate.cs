@@ -1,0 +1,4 @@
+namespace Pathfinding
+{
+	public delegate void GraphNodeDelegate(GraphNode node);
+}

@@ -1,0 +1,4 @@
+namespace Pathfinding
+{
+	public delegate bool GraphNodeDelegateCancelable(GraphNode node);
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Pathfinding
+{
+	public enum HeuristicOptimizationMode
+	{
+		None,
+		Random,
+		RandomSpreadOut,
+		Custom
+	}
+}

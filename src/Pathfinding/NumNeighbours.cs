@@ -1,0 +1,9 @@
+namespace Pathfinding
+{
+	public enum NumNeighbours
+	{
+		Four,
+		Eight,
+		Six
+	}
+}

@@ -1,0 +1,7 @@
+namespace Pathfinding.Util
+{
+	public interface IAstarPooledObject
+	{
+		void OnEnterPool();
+	}
+}

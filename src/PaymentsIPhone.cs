@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PaymentsIPhone : MonoBehaviour {
+	public string publicKey = string.Empty;
+	public string[] skus;
+}
