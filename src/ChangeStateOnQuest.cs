@@ -13,7 +13,7 @@ public class ChangeStateOnQuest : MonoBehaviour {
 		PlayerQuest playerQuest = PlayerQuests.GetPlayerQuest(requiredQuestName);
 		if(playerQuest != null && playerQuest.completed){
 			EntityState entityState = GetComponent<EntityState>();
-			if(entityState != null && entityState.name != stateName){
+			if(entityState != null && entityState.currentState.name != stateName){
 				entityState.ChangeState(stateName);
 			}
 		}

@@ -114,7 +114,7 @@ public class Control : MonoBehaviour {
 		return false;
 	}
 
-	public void ChangeCurrentTarget(GameObject newTarget){
+	public void ChangeCurrentTarget(GameObject newTarget = null){
 
 		if (!enableTargetChange) {
 			return;

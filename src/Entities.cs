@@ -85,7 +85,7 @@ public class Entities : MonoBehaviour {
 		return entityInstance;
 	}
 
-	public static IEnumerator LoadEntities(JSONObject serializedEntities, bool playerEntitities=true) {
+	public static IEnumerator LoadEntities(JSONObject serializedEntities, bool playerEntitities=false) {
 		Console.Log("Load "+serializedEntities.list.Count+" entities");
 		foreach(JSONObject entityData in serializedEntities.list) {
 			string sceneName = entityData.GetField("scene").str;

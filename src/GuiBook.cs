@@ -19,8 +19,8 @@ public class GuiBook : GuiWindow
 	void Awake ()
 	{
 		instance = this;
-		Game.GameLoadedEvent += UpdateStoriesList;
-		PlayerQuests.QuestsUpdateEvent += UpdateStoriesList;
+		Game.GameLoadedEvent += () => UpdateStoriesList ();
+		PlayerQuests.QuestsUpdateEvent += () => UpdateStoriesList ();
 		PlayerQuests.QuestCompleteEvent += UpdateStoriesList;
 	}
 

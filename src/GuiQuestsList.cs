@@ -44,6 +44,8 @@ public class GuiQuestsList : MonoBehaviour {
 		if(quests==null)return;
 		GUILayout.BeginArea(new Rect(10,yPos,100,height));
 		int curHeight=0;
+		if(GUILayout.Button(GuiBook.isNew?bookIcon:bookClosedIcon,questButtonStyle))
+			GuiBook.Display();
 		if(scroll.y>=iconSize)
 		{
 			if(GUILayout.Button(upIcon,scrollButtonStyle))

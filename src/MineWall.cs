@@ -20,7 +20,7 @@ public class MineWall : MonoBehaviour {
 
 	/// <summary>
 	/// Entries are tried in order, and the first that passes spawns and ends the loop. A roll of
-	/// 0–99 passes when it is at most spawnChance, so spawnChance 30 passes on 31 of 100 rolls.
+	/// 0–99 passes when it is below spawnChance, so spawnChance 30 passes on 30 of 100 rolls.
 	/// "mine_enter_room" is skipped once quest AMULET_1 is completed.
 	/// </summary>
 	public static void RandomSpawn(string[] entities, Vector3 position){
@@ -36,7 +36,7 @@ public class MineWall : MonoBehaviour {
 				}
 			}
 
-			if(random > entityType.spawnChance){
+			if(random >= entityType.spawnChance){
 				continue;
 			}
 

@@ -26,6 +26,8 @@ public class PlayerCharacter : MonoBehaviour {
 		data.AddField("asset", instance.characterName);
 		instance.character = Entities.LoadEntity(data, false, false, true);
 		instance.characterControl = instance.character.GetComponent<CharacterControl>();
+		instance.characterCustomize = instance.character.GetComponent<PlayerCharacterCustomize>();
+		instance.characterCustomize.Init();
 		IsoCameraFollow.SetTarget(instance.character.transform);
 	}
 

@@ -51,6 +51,11 @@ public class PlayerCharacterCustomize : MonoBehaviour {
 	}
 
 	public void ChangeGender(bool male = true){
+		maleBody.SetActive(male);
+		femaleBody.SetActive(!male);
+		maleAnimator.enabled = male;
+		femaleAnimator.enabled = !male;
+		toolsParent.SetParent(male ? maleToolsParent : femaleToolsParent, false);
 	}
 
 }
