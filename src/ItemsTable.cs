@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 
@@ -177,6 +178,80 @@ public class Items : MonoBehaviour {
 			if(type.name == name)
 				return type;
 		}
+
+		return null;
+	}
+}
+
+public class ItemsTable : TableBase {
+	public static void Load() {
+		Console.Log("Load items table");
+
+		Table table = Tables.GetTable("items");
+
+		Hashtable columns = new Hashtable();
+		ArrayList types = new ArrayList();
+
+		foreach(string line in table.lines) {
+			string[] row = line.Split('\t');
+			string name = row[0];
+
+			if(name == string.Empty || name.Contains("//"))
+				continue;
+
+			if(name == "name") {
+				for(int i = 0; i < row.Length; i++) {
+					string title = row[i].Trim();
+					if(title != string.Empty)
+						columns[title] = i;
+				}
+
+				continue;
+			}
+
+			ItemType item = new ItemType();
+			item.name = name;
+			item.price = new ItemPrice[0];
+			item.icon = GetTexture(GetCell(row, columns["icon"], name));
+			item.helpIcon = GetTexture(GetCell(row, columns["help_icon"], string.Empty));
+			item.category = GetCell(row, columns["category"], string.Empty);
+			item.requiredScenes = GetCell(row, columns["required_scenes"], string.Empty);
+			item.craftPrice = GetPrices(GetCell(row, columns["craft_price"], string.Empty));
+			item.drop = bool.Parse(GetCell(row, columns["drop"], "FALSE"));
+			item.requiredBuyLevel = int.Parse(GetCell(row, columns["required_buy_level"], "0"));
+			item.requiredCraftQuest = GetCell(row, columns["required_craft_quest"], string.Empty);
+			item.requiredBuyQuest = GetCell(row, columns["required_buy_quest"], string.Empty);
+
+			string prefab = GetCell(row, columns["prefab"], string.Empty);
+			if(prefab != string.Empty) {
+				AssetType asset = AssetsPackage.GetByPath("items/" + prefab + ".prefab");
+				if(asset != null) {
+					item.itemPrefab = asset.prefab;
+				} else {
+					Console.Error("Item " + item.name + " prefab not found");
+				}
+			}
+
+			item.maxUsage = int.Parse(GetCell(row, columns["max_usage"], "0"));
+			item.notRemovable = bool.Parse(GetCell(row, columns["not_removable"], "FALSE"));
+
+			types.Add(item);
+		}
+
+		Items.instance.types = new ItemType[types.Count];
+		for(int i = 0; i < types.Count; i++)
+			Items.instance.types[i] = types[i] as ItemType;
+	}
+
+	private static Texture2D GetTexture(string icon) {
+		if(icon == string.Empty)
+			return null;
+
+		AssetType asset = AssetsPackage.GetByPath("items/" + icon + ".png");
+		if(asset == null)
+			asset = AssetsPackage.GetByPath(icon);
+		if(asset != null)
+			return asset.texture;
 
 		return null;
 	}
