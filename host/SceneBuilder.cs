@@ -208,27 +208,27 @@ public static partial class SceneBuilder
 		gui.cancelButtonTexture = Tex("button_cancel");
 		Add<GuiScale>(go);
 
-		GuiLoadScreen load = Add<GuiLoadScreen>(go);
+		GuiLoadScreen load = Panel<GuiLoadScreen>(go);
 		load.background = Tex("load_background");
 		load.loadScreen = Tex("load_screen");
 		load.logo = Tex("logo");
 		load.logoRect = new Rect(0, 40, 400, 200);
 		load.statusStyle = Style("Status");
 
-		GameObject change = Obj("ChangeScreen", go);
+		GameObject change = Obj("GuiChangeScreen", go);
 		Add<GUITexture>(change).enabled = false;
 		Animation(change, "switch");
 		GuiChangeScreen changeScreen = Add<GuiChangeScreen>(change);
 		changeScreen.defaultLoadingTexture = Tex("loading");
 
-		GuiItemSlotElement slot = Add<GuiItemSlotElement>(go);
+		GuiItemSlotElement slot = Panel<GuiItemSlotElement>(go);
 		slot.backgroundStyle = Style("Slot", 90, 130, 5);
 		slot.usageBackgroundStyle = Style("Usage Background", 80, 12);
 		slot.usageProgressStyle = Style("Usage Progress", 0, 12);
 		slot.usageProgressNotEnoughStyle = Style("Usage Not Enough", 0, 12);
 		slot.buyButtonStyle = Style("Buy Button", 0, 32);
 
-		GuiBottomPanel bottom = Add<GuiBottomPanel>(go);
+		GuiBottomPanel bottom = Panel<GuiBottomPanel>(go);
 		bottom.panelTexture = Tex("panel");
 		bottom.panelLeftRect = new Rect(8, 0, 300, 80);
 		bottom.panelRightRect = new Rect(0, 0, 520, 80);
@@ -237,12 +237,12 @@ public static partial class SceneBuilder
 		bottom.buttons = new[] {
 			new GuiBottomButton { name = "coins", isSlot = true, slotItemName = "coin", onTheRightSide = false, content = new GUIContent("0", Tex("coin")) },
 			new GuiBottomButton { name = "crystals", isSlot = true, slotItemName = "crystal", onTheRightSide = false, content = new GUIContent("0", Tex("crystal")) },
-			new GuiBottomButton { name = "friends", isSticker = true, content = new GUIContent(Tex("button_friends")) },
 			BottomButton("goisland"), BottomButton("gohome"), BottomButton("mail", true), BottomButton("dragon", true),
 			BottomButton("inventory"), BottomButton("shop"),
+			new GuiBottomButton { name = "friends", isSticker = true, content = new GUIContent(Tex("button_friends")) },
 		};
 
-		GuiTopPanel top = Add<GuiTopPanel>(go);
+		GuiTopPanel top = Panel<GuiTopPanel>(go);
 		top.panelRect = new Rect(0, 0, 80, 330);
 		top.visibleButton = Style("Top Panel Button", 64, 40);
 		top.buttons = new[] {
@@ -252,7 +252,7 @@ public static partial class SceneBuilder
 			new GuiTopButton { name = "quit", icon = Tex("button_quit") },
 		};
 
-		GuiActions actions = Add<GuiActions>(go);
+		GuiActions actions = Panel<GuiActions>(go);
 		actions.panelRect = new Rect(0, 0, 400, 90);
 		actions.moveButtonTexture = Tex("button_move");
 		actions.rotateButtonTexture = Tex("button_rotate");
@@ -260,32 +260,32 @@ public static partial class SceneBuilder
 		actions.speedUpButtonTexture = Tex("button_speedup");
 		actions.upgradeButtonTexture = Tex("button_upgrade");
 
-		GuiExperience experience = Add<GuiExperience>(go);
+		GuiExperience experience = Panel<GuiExperience>(go);
 		experience.backgroundRect = new Rect(10, 10, 260, 60);
 		experience.backgroundTexture = Tex("experience_background");
 		experience.playerNameRect = new Rect(80, 10, 180, 24);
 		experience.playerLevelRect = new Rect(10, 10, 60, 60);
 		experience.playerExperienceRect = new Rect(80, 40, 180, 20);
 
-		GuiQuestProgress progress = Add<GuiQuestProgress>(go);
+		GuiQuestProgress progress = Panel<GuiQuestProgress>(go);
 		progress.progressTextRect = new Rect(0, 0, 1024, 50);
 		progress.showColor = Color.white;
 		progress.hideColor = new Color(1, 1, 1, 0);
 
-		GuiQuestsList questsList = Add<GuiQuestsList>(go);
+		GuiQuestsList questsList = Panel<GuiQuestsList>(go);
 		questsList.upIcon = Tex("quests_up");
 		questsList.downIcon = Tex("quests_down");
 		questsList.lineIcon = Tex("quests_line");
-		questsList.bookIcon = Tex("book");
-		questsList.bookClosedIcon = Tex("book_new");
+		questsList.bookIcon = Tex("book_new");
+		questsList.bookClosedIcon = Tex("book");
 		questsList.skin = skin;
 		questsList.questButtonStyle = Style("Quest Button", 64, 64);
 
-		Add<GuiHelper>(go).helperTexture = Tex("helper_arrow");
-		GuiServices services = Add<GuiServices>(go);
+		Panel<GuiHelper>(go).helperTexture = Tex("helper_arrow");
+		GuiServices services = Panel<GuiServices>(go);
 		foreach (string icon in new[] { "facebookIcon", "likeIcon", "pocketChangeIcon", "adIcon", "videoAdIcon", "coinsIcon", "clockIcon", "firstPurchaseIcon" })
 			typeof(GuiServices).GetField(icon).SetValue(services, Tex("service_" + icon.Replace("Icon", string.Empty)));
-		Add<GuiPayments>(go);
+		Panel<GuiPayments>(go);
 
 		Window<GuiDialog>(go, 560, 380);
 		GuiShop shop = Window<GuiShop>(go, 860, 600, "shop", true);
@@ -338,9 +338,15 @@ public static partial class SceneBuilder
 		return new GuiShopCategory { name = name, icon = Tex("shop_" + name.ToLower()) };
 	}
 
+	// Each window and panel has an object of its own under the GUI object, which broadcasts OnResize.
+	static T Panel<T>(GameObject gui) where T : Component
+	{
+		return Add<T>(Obj(typeof(T).Name, gui));
+	}
+
 	static T Window<T>(GameObject go, float width, float height, string icon = null, bool close = false) where T : GuiWindow
 	{
-		T w = Add<T>(go);
+		T w = Panel<T>(go);
 		w.wndRect = new Rect(0, 0, width, height);
 		w.wndMaxRect = new Rect(0, 0, 1000, 720);
 		w.closeButton = close;

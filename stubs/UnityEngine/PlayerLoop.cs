@@ -124,6 +124,7 @@ namespace UnityEngine
 		{
 			DestroyScene();
 			destroys.Clear();
+			GUIScreen.Clear();
 			Coroutine.running.Clear();
 			keyQueue.Clear();
 			pointerQueue.Clear();
@@ -194,7 +195,7 @@ namespace UnityEngine
 		static void DrawGUI()
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.onEnabled && !b.m_Destroyed) Messages.Call(b, "OnGUI");
+				if (b.onEnabled && !b.m_Destroyed) { GUIScreen.BeginOnGUI(); Messages.Call(b, "OnGUI"); }
 		}
 
 		// Brings a behaviour's Awake/OnEnable/OnDisable state in line with its object's activity and its enabled flag.
