@@ -1,6 +1,7 @@
 // Drives the host's scene through the player loop in simulated time, as a player would.
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -29,12 +30,23 @@ public static class Play
 	{
 		PlayerLoop.realTime = false;
 		PlayerLoop.Clear();
+		FreshStatics();
 		Application.persistentDataPath = save;
-		Game.loaded = false;
 		SceneBuilder.Build(SceneBuilder.FindDataDir());
 		for (int i = 0; i < 600 && !Game.loaded; i++) PlayerLoop.Frame();
 		Assert.True(Game.loaded, "the game did not load");
 		Run(1f);
+	}
+
+	// A new process starts with the game's statics at their initial values.
+	static void FreshStatics()
+	{
+		foreach (System.Type type in typeof(Game).Assembly.GetTypes()) {
+			if (type.ContainsGenericParameters) continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
+			if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+		}
 	}
 
 	public static void Run(float seconds)

@@ -22,12 +22,6 @@ public class StartTests
 
 	// A new process starts with empty statics: the scene name left by the last run would make the
 	// first scene load drop the saved entities of that scene as if they were live.
-	static void Relaunch()
-	{
-		Scenes.loadedSceneName = null;
-		Play.Restart();
-	}
-
 	static int Count(string entityName)
 	{
 		return Entities.loadedEntities.Cast<GameObject>().Count(go => go && go.name == entityName);
@@ -44,7 +38,7 @@ public class StartTests
 		Console.Exec("Save");
 		Assert.DoesNotContain("workbench", PlayerPrefs.GetString("player"));
 
-		Relaunch();
+		Play.Restart();
 		Assert.Equal("main", Scenes.loadedSceneName);
 		Assert.Equal(2, Player.GetLevel());
 		Assert.Equal(25, Player.instance.experience);
