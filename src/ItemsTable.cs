@@ -104,7 +104,7 @@ public class ItemPrice {
 			if(playerItem.type.maxUsage != 0) {
 				float itemCount = playerItem.type.maxUsage - playerItem.usage;
 
-				if(count < itemCount) {
+				if(count <= itemCount) {
 					return true;
 				} else {
 					if(playerItem.count > 1) {
