@@ -38,15 +38,22 @@ public static class Play
 		Run(1f);
 	}
 
-	// A new process starts with the game's statics at their initial values.
+	static System.Collections.Generic.Dictionary<FieldInfo, object> initialStatics;
+
+	// A new process starts with the game's statics at their initial values: those first seen that are
+	// null (events, loaded names, instances), values or strings are set back to them.
 	static void FreshStatics()
 	{
-		foreach (System.Type type in typeof(Game).Assembly.GetTypes()) {
-			if (type.ContainsGenericParameters) continue;
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
-			if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+		if (initialStatics == null) {
+			initialStatics = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+			foreach (System.Type type in typeof(Game).Assembly.GetTypes())
+				if (!type.ContainsGenericParameters)
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+						object value = field.GetValue(null);
+						if (!field.IsLiteral && !field.IsInitOnly && (value == null || value is string || field.FieldType.IsValueType)) initialStatics[field] = value;
+					}
 		}
+		foreach (var pair in initialStatics) pair.Key.SetValue(null, pair.Value);
 	}
 
 	public static void Run(float seconds)
