@@ -127,6 +127,9 @@ public static partial class SceneBuilder
 			Add<BubbleFly>(bubble).randomColors = new[] { new Color(1, 0.8f, 0.8f), new Color(0.8f, 0.9f, 1), new Color(0.9f, 1, 0.8f) };
 			Add<Mailbox>(go).bubblePrefab = bubble;
 			View(go, new EntityViewState { stateName = "new", updateMaterials = true, endMaterial = Mat("mailbox_new") },
+				new EntityViewState { stateName = "open", updateMaterials = true, endMaterial = Mat("mailbox_open") },
+				new EntityViewState { stateName = "empty", updateMaterials = true, endMaterial = Mat("mailbox") },
+				new EntityViewState { stateName = "sent", updateMaterials = true, startMaterial = Mat("mailbox"), waitMaterial = Mat("mailbox"), endMaterial = Mat("mailbox") },
 				new EntityViewState { stateName = "repair", updateMaterials = true, endMaterial = Mat("mailbox_broken") });
 			break;
 		case "bed":
