@@ -26,9 +26,8 @@ namespace Prime31
 	{
 		// The stand-in store's price list; skus not in it cost defaultPrice.
 		static readonly Dictionary<string, string> prices = new Dictionary<string, string> {
-			{ "crystals10", "$0.99" },
-			{ "crystals50", "$3.99" },
-			{ "crystals100", "$6.99" },
+			{ "crystals_50", "$3.99" },
+			{ "crystals_150", "$9.99" },
 		};
 		const string defaultPrice = "$0.99";
 
