@@ -39,7 +39,8 @@ public class GameQuit : MonoBehaviour {
 
 		Flurry.Save();
 		// The end-of-frame waits put the analytics flush, the save and the quit in separate
-		// frames.
+		// frames; the save waits for the frame after the dialog's, which marks the GUI active.
+		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
 
 		if(save){
