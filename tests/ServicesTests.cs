@@ -1,32 +1,15 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Prime31;
 using UnityEngine;
 using Xunit;
 
-public class ServicesTests : IDisposable
+public class ServicesTests
 {
-	public void Dispose()
-	{
-		GameQuit.disableDialog = false;
-		GameLike.liked = false;
-	}
-
-	// As in a fresh process, the game's static events hold no handlers of earlier tests' scenes.
-	static void NewGame()
-	{
-		foreach (Type type in typeof(Game).Assembly.GetTypes())
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !type.IsGenericTypeDefinition) field.SetValue(null, null);
-		Play.NewGame();
-	}
-
 	// A new game taken to the farm at the given level, the first quest (and a daily reward) taken.
 	static void Farm(int level = 1)
 	{
-		NewGame();
-		GameQuit.disableDialog = false;
+		Play.NewGame();
 		Player.instance.level = level;
 		Play.Press("Boy");
 		Console.Exec("ChangeScene main");
@@ -61,7 +44,7 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void SoundAndMusicSwitchesAreKeptAndAppliedAtTheNextStart()
 	{
-		NewGame();
+		Play.NewGame();
 		OpenTopPanel();
 		Play.Press("button_music_on");
 		Assert.False(Sound.instance.musicSource.isPlaying);
@@ -105,8 +88,6 @@ public class ServicesTests : IDisposable
 	[Fact]
 	public void RateDialogOpensTheStorePageOnceAndServicesOpenEachPage()
 	{
-		PlayerPrefs.DeleteKey("liked");
-		GameLike.liked = false;
 		Farm(5);
 		Play.Press("service_like");
 		Play.Press(Gui.instance.cancelButtonTexture.name);
@@ -114,7 +95,6 @@ public class ServicesTests : IDisposable
 		Play.Press("service_like");
 		Assert.Contains(GameLike.instance.googlePlayURL, Output(() => Play.Press(Gui.instance.agreeButtonTexture.name)));
 		Assert.False(Play.Shows("service_like"), Play.Screen());
-		GameLike.liked = false;
 		Play.Run(11);
 		Play.Restart();
 		Assert.Equal("main", Scenes.loadedSceneName);
