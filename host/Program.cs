@@ -59,8 +59,17 @@ public static class Program
 				PlayerLoop.Tap(ScreenPoint(rest));
 				break;
 			case "drag":
+				string[] points = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				PlayerLoop.PointerDown(ScreenPoint(rest));
 				PlayerLoop.Run(0.3f);
+				// drag X Z X2 Z2: the held pointer then moves to the second point, as a finger dragging the view.
+				if (points.Length >= 4) {
+					Vector2 from = ScreenPoint(rest), to = ScreenPoint(points[2] + " " + points[3]);
+					for (int i = 1; i <= 10; i++) {
+						PlayerLoop.PointerDown(new Vector2(Mathf.Lerp(from.x, to.x, i / 10f), Mathf.Lerp(from.y, to.y, i / 10f)));
+						PlayerLoop.Frame();
+					}
+				}
 				PlayerLoop.PointerUp();
 				break;
 			case "press":
@@ -83,11 +92,15 @@ public static class Program
 				PrintScreen();
 				return true;
 			case "world":
+				Camera view = GameCamera.current ? GameCamera.current : Camera.main;
+				System.Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  camera {0} ({1:0.##}, {2:0.##}, {3:0.##})", view.name, view.transform.position.x, view.transform.position.y, view.transform.position.z));
 				foreach (GameObject go in PlayerLoop.VisibleObjects()) {
 					Vector3 p = go.transform.position;
 					string name = go.name;
 					for (Transform t = go.transform.parent; t != null; t = t.parent) name = t.name + "/" + name;
-					System.Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} ({1:0.##}, {2:0.##}, {3:0.##})", name, p.x, p.y, p.z));
+					Material look = go.GetComponent<Renderer>().sharedMaterial;
+					System.Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} ({1:0.##}, {2:0.##}, {3:0.##}){4}", name, p.x, p.y, p.z,
+						look == null ? string.Empty : " [" + look.name.Replace(" (Instance)", string.Empty) + "]"));
 				}
 				return true;
 			case "quit":
@@ -131,5 +144,8 @@ public static class Program
 			if (label.text != string.Empty && r != null && r.enabled && label.gameObject.activeInHierarchy)
 				System.Console.WriteLine("  label \"" + label.text + "\"");
 		}
+		foreach (GUIText text in (GUIText[])UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
+			if (text.text != string.Empty && text.enabled && text.gameObject.activeInHierarchy)
+				System.Console.WriteLine("  text \"" + text.text + "\"");
 	}
 }
