@@ -24,7 +24,7 @@ public class PlayerCharacter : MonoBehaviour {
 	public static void Load(){
 		JSONObject data = new JSONObject();
 		data.AddField("asset", instance.characterName);
-		instance.character = Entities.LoadEntity(data, false, false, true);
+		instance.character = Entities.LoadEntity(data, false, false, false);
 		instance.characterControl = instance.character.GetComponent<CharacterControl>();
 		instance.characterCustomize = instance.character.GetComponent<PlayerCharacterCustomize>();
 		instance.characterCustomize.Init();
