@@ -19,12 +19,6 @@ public class BoatFirstFly : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-		PlayerQuests.QuestCompletedEvent += OnQuestComplete;
-	}
-
-	void OnDestroy()
-	{
-		PlayerQuests.QuestCompletedEvent -= OnQuestComplete;
 	}
 
 	public void OnQuestComplete(string questName)
