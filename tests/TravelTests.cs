@@ -10,6 +10,7 @@ public class TravelTests
 	static void ToMain()
 	{
 		Play.NewGame();
+		Game.ChangeSceneEvent += Count;
 		Play.Press("Boy");
 		Play.Run(1f);
 		Play.Press("Complete");
@@ -68,9 +69,9 @@ public class TravelTests
 	[Fact]
 	public void StartBoatStormLandsInMainOnceAndTheBoatQuestPlacesTheBoat()
 	{
-		Game.ChangeSceneEvent += Count;
-		try { ToMain(); } finally { Game.ChangeSceneEvent -= Count; }
+		ToMain();
 		Assert.Equal(1, sceneChanges);
+		Player.instance.level = 2;
 		Done("MAIN_STRAWBERRY");
 		PlayerItems.AddItem("boat", 1);
 		Play.Run(2f);
@@ -109,6 +110,7 @@ public class TravelTests
 	public void EggHatchesTheDragonThatTakesANameTrialFliesAndDressedFliesToTheIsland()
 	{
 		ToMain();
+		Player.instance.level = 2;
 		Done("MAIN_STRAWBERRY");
 		Done("BOAT");
 		PlayerItems.AddItem("dragon_food", 2);
