@@ -93,6 +93,8 @@ public class SceneHelpersTests
 		Play.Run(1);
 		Close();
 		Assert.True(PlayerQuests.IsQuestCompleted("MAIN_STRAWBERRY"));
+		Play.Run(4);
+		Close();
 	}
 
 	static void Exec(string command, float seconds = 0.5f)
