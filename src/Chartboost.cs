@@ -44,6 +44,7 @@ public class Chartboost : MonoBehaviour
     public static void Reload(float delay = 0.01f) {
         Console.Log("Chartboost - prepare interstital");
         loaded = false;
+        instance.StopAllCoroutines();
         instance.StartCoroutine(instance.WaitFoAd(delay));
     }
 

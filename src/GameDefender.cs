@@ -68,7 +68,7 @@ public class GameDefender : MonoBehaviour {
 		if(!enabled){
 			return;
 		}
-		// Blocks the Escape quit dialog so it cannot replace this one.
+		// Blocks the Escape quit dialog until this one is answered, so it cannot replace it.
 		GameQuit.disableDialog = true;
 		GuiDialog.YesNoDialog("DIALOG_DEFENDER_TITLE", "DIALOG_DEFENDER", instance.picture, new CallbackBool(DetectedCallback));
 		Stop();
@@ -77,6 +77,7 @@ public class GameDefender : MonoBehaviour {
 	public static void DetectedCallback(bool result){
 		Console.Log("Cheating detected", false);
 		FlurryEvents.cheatingDetected(result);
+		GameQuit.disableDialog = false;
 		if(result){
 			GameConsole.instance.ConsoleReset();
 		}

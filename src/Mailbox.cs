@@ -26,6 +26,13 @@ public class Mailbox : MonoBehaviour {
 		CheckMails();
 	}
 
+	// When "sent" (or "repair") ends in "empty", the mailbox takes the state its mail quests give.
+	void OnStateChange(EntityState sender){
+		if(sender.currentState.name == "empty"){
+			CheckMails();
+		}
+	}
+
 	public static void CheckMails(bool newMails = false){
 		if(entityState == null){
 			return;
@@ -98,7 +105,7 @@ public class Mailbox : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		Sound.PlaySound("success");
 		CheckMails();
-		// Set after CheckMails, so "sent" replaces whatever state CheckMails chose.
+		// Set after CheckMails, so "sent" replaces whatever state CheckMails chose until it ends.
 		entityState.ChangeState("sent");
 	}
 

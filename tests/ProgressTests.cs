@@ -49,6 +49,11 @@ public class ProgressTests
 		Play.Run(4f);
 		Assert.Equal(coins + 30, Count("coin"));
 		Assert.False(Play.Control("+30").enabled);
+		// when "sent" ends, the mail still waiting opens the mailbox again
+		Mailbox.entityState.currentTimer = Clocks.time - 1;
+		Play.Run(0.5f);
+		Assert.Equal("open", MailboxState());
+		Assert.True(Play.Shows("button_mail"), Play.Screen());
 	}
 
 	[Fact]

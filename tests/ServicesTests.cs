@@ -147,13 +147,16 @@ public class ServicesTests
 	public void AdsDropTheirRewardsAndReload()
 	{
 		Farm(4);
-		Play.Run(61);
+		Play.Run(6);
 		int coins = Count("coin");
 		Play.Press("service_ad");
 		Play.Press(Gui.instance.agreeButtonTexture.name);
 		Play.Run(4);
 		Assert.Equal(coins + 10, Count("coin"));
+		// the wait started on entering the farm ends now, and the offer stays away for the reload delay
+		Play.Run(4);
 		Assert.False(Play.Shows("service_ad"), Play.Screen());
+		Play.Run(47);
 		Play.Press("service_videoAd");
 		Play.Press(Gui.instance.agreeButtonTexture.name);
 		Play.Run(4);
@@ -185,6 +188,9 @@ public class ServicesTests
 		Assert.Equal("start", Scenes.loadedSceneName);
 		Assert.Equal(0, Count("crystal"));
 		Assert.True(GameDefender.enabled);
+		PlayerLoop.PressKey(KeyCode.Escape);
+		Play.Run(0.5f);
+		Assert.True(Play.Shows(Language.GetValue("DIALOG_QUIT")), Play.Screen());
 	}
 
 	[Fact]

@@ -279,6 +279,8 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) { Coroutine.Stop(this, methodName); }
 
+		public void StopAllCoroutines() { Coroutine.Stop(this, null); }
+
 		public static void print(object message) { Debug.Log(message); }
 	}
 
