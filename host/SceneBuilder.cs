@@ -107,7 +107,7 @@ public static partial class SceneBuilder
 			new SceneType { name = "start", prefab = prefabs["start"], icon = Tex("scene_start"), music = Clip("music_start", 60), allowSave = false },
 			new SceneType { name = "main", prefab = prefabs["main"], icon = Tex("scene_main"), music = Clip("music_main", 60), playerLocation = true },
 			new SceneType { name = "island_1", prefab = prefabs["island_1"], icon = Tex("scene_island_1"), music = Clip("music_island", 60), randomSpawn = true, homeButton = true, saveLastEntities = true },
-			new SceneType { name = "dungeon", prefab = prefabs["dungeon"], icon = Tex("scene_dungeon"), music = Clip("music_dungeon", 60), allowSave = false, homeButton = true },
+			new SceneType { name = "dungeon", prefab = prefabs["dungeon"], icon = Tex("scene_dungeon"), music = Clip("music_dungeon", 60), allowSave = false, homeButton = true, homeScene = "main" },
 		};
 		Add<Entities>(go);
 		Items items = Add<Items>(go);

@@ -104,6 +104,12 @@ public class TravelTests
 		Tap(new Vector3(7, 0, -6), 8f);
 		AtSpawnPoint("dungeon");
 		Assert.Equal(string.Empty, Scenes.GetSceneType("island_1").lastEntities);
+		Assert.False(Play.Shows("button_gohome"));
+		Play.Press("button_goisland");
+		Assert.True(Play.Shows("Climb back up to the farm?"));
+		Play.Press("button_agree");
+		Play.Run(3f);
+		AtSpawnPoint("main");
 	}
 
 	[Fact]
