@@ -57,6 +57,7 @@ public class AnimatedSpriteSheet : MonoBehaviour {
     }
 
     void Update() {
+        if (currentAnimation == null) return;
         int index = (int)(Time.timeSinceLevelLoad * currentAnimation.fps) % (currentAnimation.uvTileX * currentAnimation.uvTileY);
         if (index != lastIndex)
         {

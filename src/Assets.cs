@@ -61,7 +61,7 @@ public class Assets : MonoBehaviour {
 				asset.lastInstanste = GameObject.Instantiate(asset.prefab);
 
 				TextAsset tex = asset.lastInstanste as TextAsset;
-				return tex.text;
+				return tex ? tex.text : null;
 			} else if(asset.text != String.Empty) {
 				return asset.text;
 			}

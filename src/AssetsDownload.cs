@@ -61,6 +61,9 @@ public class AssetsDownload :  MonoBehaviour {
 	}
 
 	public static AssetType GetByPath(string path) {
+		if(!IsExists()) {
+			return null;
+		}
 		path = path.ToLower();
 		foreach(AssetType asset in instance.downloadedAssets) {
 			if(asset.path == path) {

@@ -33,8 +33,10 @@ public class BoatFly : MonoBehaviour
 
 		// Resetting the timer and forcing a state update advances the entity before the ride
 		// begins.
-		entityState.currentTimer = 0;
-		entityState.UpdateState(true, true);
+		if(entityState) {
+			entityState.currentTimer = 0;
+			entityState.UpdateState(true, true);
+		}
 
 		teleported = true;
 		Control.instance.ChangeCurrentTarget();

@@ -22,6 +22,7 @@ public class CameraThirdPerson : MonoBehaviour {
 
 	public static void SetTarget (Transform newTarget) {
 		instance.target = newTarget;
+		instance.helper.position = newTarget.position + instance.relativePosition;
 		instance.transform.position = instance.helper.transform.position;
 	}
 

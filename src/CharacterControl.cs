@@ -128,7 +128,7 @@ public class CharacterControl : MonoBehaviour {
 				currentWaypoint = 1;
 			}
 
-			targetPoint = path.vectorPath[0];
+			targetPoint = path.vectorPath[currentWaypoint];
 
 			if (Vector3.Distance (transform.position, path.vectorPath [path.vectorPath.Count - 1]) > runDistance) {
 				run = true;

@@ -152,7 +152,7 @@ public class ControlSelector : MonoBehaviour
 		HideLabels();
 		
 		string aName = Language.GetValue(currentEntity.type.name);
-		if (currentEntity.type.name == "dragon" && DragonCustomize.dragonName != "dragon")
+		if (currentEntity.type.name == "dragon" && DragonCustomize.dragonName != "DRAGON")
 		{
 			aName = DragonCustomize.dragonName;
 		}

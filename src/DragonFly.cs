@@ -61,6 +61,7 @@ public class DragonFly : MonoBehaviour
 		animation.transform.localEulerAngles = Vector3.zero;
 		GetComponent<EntityState>().NextState();
 		
+		GuiActions.display = true;
 		Control.enableControl = true;
 	}
 }

@@ -49,6 +49,7 @@ public class Entities : MonoBehaviour {
 		EntityType eType = GetEntityType(entityAssetName);
 		if(eType == null) {
 			Console.Error("Entity type "+entityAssetName+" not found", false);
+			return null;
 		}
 		// Random spawning applies only to non-player entities, in a scene type that allows it and
 		// whose lastEntities is empty.

@@ -66,7 +66,7 @@ public class EntitiesTable : TableBase {
 					if(asset == null)
 						asset = AssetsPackage.GetByPath(icon);
 					if(asset == null)
-						asset = AssetsPackage.GetByPath("items/entities" + icon + ".png");
+						asset = AssetsPackage.GetByPath("items/entities/" + icon + ".png");
 					if(asset != null) {
 						entity.icon = (Texture2D)asset.texture;
 					}

@@ -126,6 +126,7 @@ public class Entity : MonoBehaviour {
 			data.AddField("state", state.currentState.name);
 			data.AddField("timer", state.currentTimer.ToString());
 			data.AddField("drops", state.currentDrops);
+			data.AddField("frozen", state.frozen);
 		}
 
 		data.AddField("vars", vars);
@@ -158,7 +159,7 @@ public class Entity : MonoBehaviour {
 	public void DeleteVar(string varName) {
 		string v = GetVar(varName);
 		if(v != string.Empty) {
-			vars = vars.Replace(varName + ":" + v + ";", string.Empty);
+			vars = (";" + vars).Replace(";" + varName + ":" + v + ";", ";").Substring(1);
 		}
 	}
 }

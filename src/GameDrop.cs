@@ -37,7 +37,7 @@ public class GameDrop : MonoBehaviour
 		{
 			if (Random.Range(0, 100) < drop.chance)
 			{
-				int dropCount = Random.Range(drop.minCount, drop.maxCount);
+				int dropCount = Random.Range(drop.minCount, drop.maxCount + 1);
 				if (dropCount <= maxIdentityDrop) // Instance max drop count of prefabs
 				{
 					for(int i = 0; i < dropCount; i++)

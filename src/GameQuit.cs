@@ -16,7 +16,7 @@ public class GameQuit : MonoBehaviour {
 	}
 
 	void Update(){
-		if(Input.GetKey(KeyCode.Escape)){
+		if(Input.GetKeyDown(KeyCode.Escape)){
 			Dialog();
 		}
 	}

@@ -47,6 +47,9 @@ public class GuiBook : GuiWindow
 				playerQuest.completed = true;
 			}
 		}
+		if (storiesList.Count == 0) {
+			return;
+		}
 		if (oldCount < storiesList.Count) {
 			ChangeCurrentStory (storiesList.Count - 1);
 		} else {

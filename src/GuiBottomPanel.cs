@@ -139,6 +139,7 @@ public class GuiBottomPanel : MonoBehaviour
 				}
 				if (GUILayout.Button (b.content, stickerStyle)) {
 				}
+				GUI.enabled = oldEnabled;
 			} else {
 				if (ControlMoveTarget.enable) {
 					if (b.name == "shop") {

@@ -14,6 +14,12 @@ public class GuiQuestProgress : MonoBehaviour {
 		PlayerQuests.QuestEntityProgressEvent+=ShowEntityProgress;
 	}
 	
+	void OnDestroy()
+	{
+		PlayerItems.ItemAddEvent-=ShowItemProgress;
+		PlayerQuests.QuestEntityProgressEvent-=ShowEntityProgress;
+	}
+	
 	void OnResize()
 	{
 		progressTextRect=new Rect(0,GuiScale.height/2,GuiScale.width,progressTextRect.height);

@@ -67,9 +67,9 @@ public class GuiSocial : GuiWindow
 
 	public static void OpenFacebookPage()
 	{
-		float startTime = Time.timeSinceLevelLoad;
+		float startTime = Time.realtimeSinceStartup;
 		Application.OpenURL(instance.facebookShortURL);
-		if ((Time.timeSinceLevelLoad - startTime) <= 1) Application.OpenURL(instance.facebookFullURL);
+		if ((Time.realtimeSinceStartup - startTime) <= 1) Application.OpenURL(instance.facebookFullURL);
 	}
 
 	public static void OpenPage(string url)

@@ -171,7 +171,7 @@ public class GuiWindow : MonoBehaviour
 	public void ModalBackground(bool close = false)
 	{
 		if (GUI.Button(new Rect(0, 0, GuiScale.width, GuiScale.height), string.Empty, Gui.modalBackgroundStyle)) {
-			if (Input.mousePosition.x > wndRect.x && Input.mousePosition.x < (wndRect.x + wndRect.width) && Input.mousePosition.y > wndRect.y && Input.mousePosition.y < (wndRect.y + wndRect.height)) return;
+			if (Event.current.mousePosition.x > wndRect.x && Event.current.mousePosition.x < (wndRect.x + wndRect.width) && Event.current.mousePosition.y > wndRect.y && Event.current.mousePosition.y < (wndRect.y + wndRect.height)) return;
 			if (close) display = false;
 		}
 	}

@@ -50,7 +50,7 @@ public class IsoCameraFollow : MonoBehaviour {
 
 		}
 
-		helper.position = target.position + new Vector3(-distance, target.position.y+height, -distance);
+		helper.position = target.position + new Vector3(-distance, height, -distance);
 
 		if (isSitTarget) {
 			transform.position = helper.position;

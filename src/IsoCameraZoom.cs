@@ -74,9 +74,7 @@ public class IsoCameraZoom : MonoBehaviour {
 			return 0;
 		}
 
-		float scaleFactor = distance / previousDistance;
-		
-		scaleFactor /= 10;
+		float scaleFactor = Mathf.Abs(distance - previousDistance) / previousDistance;
 
 		if (distance > previousDistance) {
 			return scaleFactor;

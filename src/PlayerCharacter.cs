@@ -72,7 +72,7 @@ public class PlayerCharacter : MonoBehaviour {
 
 	public static IEnumerator Sit(string spawnPointName, string animationName = "sit"){
 		Transform spawnPoint = SetToSpawnPoint(spawnPointName);
-		instance.StartCoroutine(Action("sit", 15f, 0.5f));
+		instance.StartCoroutine(Action(animationName, 15f, 0.5f));
 		Control.Disable();
 		// Teleports again every physics step so the character stays on the seat; if no spawn point
 		// was found, the loop never runs.

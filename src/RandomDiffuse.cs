@@ -26,7 +26,7 @@ public class RandomDiffuse : MonoBehaviour {
     void UpdateDiffuse() {
         if (!GetComponent<Renderer>()) return;
 
-        if (colors.Length != 0) GetComponent<Renderer>().material.color = colors[colorId];
         if (materials.Length != 0) GetComponent<Renderer>().material = materials[materialId];
+        if (colors.Length != 0) GetComponent<Renderer>().material.color = colors[colorId];
     }
 }

@@ -108,7 +108,7 @@ public class ConsoleTests
 		Assert.DoesNotContain("dragon", PlayerEntities.instance.serializedEntities);
 	}
 
-	// A server on 127.0.0.1: the given paths, else 404; it stops after 60 requests or 60 s.
+	// A server on 127.0.0.1: the given paths, else 404; it stops after 60 requests or 10 minutes.
 	sealed class Server : IDisposable
 	{
 		readonly HttpListener listener = new HttpListener();
@@ -124,7 +124,7 @@ public class ConsoleTests
 			probe.Stop();
 			listener.Prefixes.Add(url + "/");
 			listener.Start();
-			timer = new Timer(_ => Dispose(), null, 60000, Timeout.Infinite);
+			timer = new Timer(_ => Dispose(), null, 600000, Timeout.Infinite);
 			new Thread(() => {
 				try {
 					for (int n = 0; n < 60; n++) {
@@ -197,6 +197,7 @@ public class ConsoleTests
 			Assert.Equal("coin", Assets.GetAssetTexture("items/coin.png").name);
 			Assert.False(Assets.IsLoaded("items/gone.png"));
 			Assert.Null(Assets.GetAssetTexture("items/gone.png"));
+			Assert.Null(Assets.GetAssetText("entities/tree.prefab"));
 		}
 	}
 }

@@ -60,7 +60,7 @@ public class EntityTests
 		Assert.Equal(0, Count("strawberry"));
 
 		RunUntil(() => Object.FindObjectsOfType(typeof(UIDropItem)).Length == 0);
-		Assert.Equal(2, Count("strawberry"));
+		Assert.InRange(Count("strawberry"), 2, 3);
 		Assert.Equal(xp + 5, Player.instance.experience);
 		Assert.Equal("grow", bed.currentState.name);
 		Assert.True(bed.timerOn);
@@ -100,8 +100,10 @@ public class EntityTests
 		Play.Press("10");
 		Assert.Equal(10, Count("coin"));
 		Assert.Equal(1, PlayerItems.GetItem("axe").usage);
-		RunUntil(() => Count("wood") == 2);
+		RunUntil(() => Count("wood") >= 2 && Object.FindObjectsOfType(typeof(UIDropItem)).Length == 0);
+		Assert.InRange(Count("wood"), 2, 3);
 		Assert.Equal("stump", tree.currentState.name);
+		int wood = Count("wood");
 
 		// the last use of the axe confirms at once and uses it up
 		tree.ChangeState("grown");
@@ -109,7 +111,7 @@ public class EntityTests
 		Play.Tap(tree.transform.position);
 		RunUntil(() => PlayerItems.GetItem("axe", false) == null);
 		Assert.False(Play.Shows("Required items"), Play.Screen());
-		RunUntil(() => Count("wood") == 4);
+		RunUntil(() => Count("wood") >= wood + 2);
 	}
 
 	[Fact]
@@ -120,7 +122,7 @@ public class EntityTests
 		PlayerItems.GetItem("axe").usage = 9;
 		EntityState tree = Entities.GetEntityByName("tree").state;
 		Play.Tap(tree.transform.position);
-		RunUntil(() => Count("wood") == 2);
+		RunUntil(() => Count("wood") >= 2);
 		Assert.Equal(1, Count("axe"));
 		Assert.Equal(0, PlayerItems.GetItem("axe").usage);
 	}

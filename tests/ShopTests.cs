@@ -56,6 +56,17 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ABedNotYetConfirmedIsStillFrozenAfterSaveAndContinue()
+	{
+		EntityTests.Home();
+		Play.Press("button_shop");
+		Buy("10", "coin");
+		Console.Exec("Save");
+		Play.Restart();
+		Assert.True(PlayerEntities.GetEntityByName("strawberry_bed").state.frozen);
+	}
+
+	[Fact]
 	public void ARowAtItsMaximumCountIsLocked()
 	{
 		EntityTests.Home();

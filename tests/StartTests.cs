@@ -53,6 +53,21 @@ public class StartTests
 	}
 
 	[Fact]
+	public void ASavedEntityOfATypeTheTablesNoLongerHaveIsLeftOutOnContinue()
+	{
+		ToMain();
+		Console.Exec("AddEntity fence");
+		Console.Exec("AddEntity strawberry_bed");
+		Play.Run(1);
+		Console.Exec("Save");
+		PlayerPrefs.SetString("player", PlayerPrefs.GetString("player").Replace("fence", "gone"));
+
+		Play.Restart();
+		Assert.Equal("main", Scenes.loadedSceneName);
+		Assert.Equal("strawberry_bed", Assert.Single(PlayerEntities.GetPlayerEntities()).name);
+	}
+
+	[Fact]
 	public void AutosaveAndConsoleSaveWriteTheProfileAndResetStartsANewGame()
 	{
 		ToMain();

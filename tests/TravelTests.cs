@@ -145,6 +145,7 @@ public class TravelTests
 		Assert.True(model.localPosition.magnitude > 1f, "no trial flight");
 		Play.Run(6f);
 		Assert.Equal(Vector3.zero, model.localPosition);
+		Assert.True(Play.Shows("button_upgrade"), Play.Screen());
 		Assert.Equal("hungry", dragon.GetComponent<EntityState>().currentState.name);
 		PlayerItems.AddItem("strawberry", 5);
 		PlayerItems.AddItem("crystal", 2);

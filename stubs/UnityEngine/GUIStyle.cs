@@ -12,6 +12,8 @@ namespace UnityEngine
 		public EventType type;
 		public KeyCode keyCode;
 		public static Event current { get; internal set; }
+		// the pointer in GUI space: top-left origin, through the scale and offset of the current GUI matrix
+		public Vector2 mousePosition { get { return new Vector2((Input.mouse.x - GUI.matrix.m03) / GUI.matrix.m00, (Screen.height - Input.mouse.y - GUI.matrix.m13) / GUI.matrix.m11); } }
 	}
 
 	public class GUIUtility

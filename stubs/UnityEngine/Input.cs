@@ -10,6 +10,9 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		// the wall clock, which goes on within a frame
+		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 	}
 
 	public enum KeyCode

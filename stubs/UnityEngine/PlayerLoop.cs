@@ -123,6 +123,8 @@ namespace UnityEngine
 		public static void Clear()
 		{
 			DestroyScene();
+			objects.Clear(); // the last build's prefabs go too, as in a new process
+			behaviours.Clear();
 			destroys.Clear();
 			GUIScreen.Clear();
 			Coroutine.running.Clear();
