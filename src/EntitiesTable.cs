@@ -11,7 +11,6 @@ public class EntitiesTable : TableBase {
 		Hashtable columnNames = new Hashtable();
 		ArrayList entities = new ArrayList();
 
-		int lineIndex = 0;
 		bool update = false;
 		string lastName = string.Empty;
 		EntityType entity = null;
@@ -56,7 +55,7 @@ public class EntitiesTable : TableBase {
 					string prefab = GetCell(cells, columnNames["prefab"], entity.name);
 					AssetType asset = AssetsPackage.GetByPath("entities/" + prefab + ".prefab");
 					if(asset != null) {
-						entity.entityPrefab = (GameObject)asset.prefab;
+						entity.entityPrefab = asset.prefab;
 					} else {
 						Console.Error("Entity " + entity.name + " prefab not found");
 					}
@@ -68,7 +67,7 @@ public class EntitiesTable : TableBase {
 					if(asset == null)
 						asset = AssetsPackage.GetByPath("items/entities/" + icon + ".png");
 					if(asset != null) {
-						entity.icon = (Texture2D)asset.texture;
+						entity.icon = asset.texture;
 					}
 
 					entity.requiredScenes = GetCell(cells, columnNames["required_scenes"], string.Empty);
@@ -109,7 +108,6 @@ public class EntitiesTable : TableBase {
 			}
 
 			lastName = name;
-			lineIndex++;
 		}
 
 		Entities.instance.types = new EntityType[entities.Count];
@@ -134,7 +132,7 @@ public class EntitiesTable : TableBase {
 			AssetType asset = AssetsPackage.GetByPath(actionIcon);
 
 			if(asset != null) {
-				state.actionIcon = (Texture2D)asset.texture;
+				state.actionIcon = asset.texture;
 			}
 		}
 

@@ -75,7 +75,7 @@ public class EntityState : MonoBehaviour {
 			timerOn = false;
 
 		if(timerOn) {
-			if((currentTimer - Clocks.time) > (int)(currentState.timer / 2)) {
+			if((currentTimer - Clocks.time) > currentState.timer / 2) {
 				timerStarted = true;
 			} else {
 				timerStarted = false;

@@ -12,8 +12,6 @@ public class ExperienceTable : TableBase {
 		Hashtable columns = new Hashtable();
 		List<int> levels = new List<int>();
 
-		int index = 0;
-
 		foreach(string line in table.lines) {
 			string[] row = line.Split('\t');
 			string firstCell = row[0];
@@ -31,8 +29,6 @@ public class ExperienceTable : TableBase {
 				} catch {
 					
 				}
-
-				index++;
 			}
 		}
 

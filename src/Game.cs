@@ -34,8 +34,7 @@ public class Game : MonoBehaviour
 		if (firstGame) {
 			yield return StartCoroutine(ChangeScene("start", "SpawnPoint"));
 		} else {
-			string sceneName = "main";
-			yield return StartCoroutine(ChangeScene(sceneName, "SpawnPoint"));
+			yield return StartCoroutine(ChangeScene("main", "SpawnPoint"));
 		}
 		PlayerQuests.Unserialize();
 		GuiChangeScreen.Hide();

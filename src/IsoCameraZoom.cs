@@ -45,9 +45,7 @@ public class IsoCameraZoom : MonoBehaviour {
 				initialTouch1Position = touch1.position;
 				isZoom = true;
 			}else{
-				float dist = GetScaleFactor( touch0.position, touch1.position, initialTouch0Position, initialTouch1Position);
-				
-				scaleFactor = dist;
+				scaleFactor = GetScaleFactor( touch0.position, touch1.position, initialTouch0Position, initialTouch1Position);
 
 				initialTouch0Position = touch0.position;
 				initialTouch1Position = touch1.position;

@@ -27,7 +27,6 @@ public class MineWall : MonoBehaviour {
 		foreach(string entityName in entities){
 			EntityType entityType = Entities.GetEntityType(entityName);
 			int random = Random.Range(0, 100);
-			int percents = entityType.spawnChance;
 
 			if(entityType != null && entityType.name == "mine_enter_room"){
 				PlayerQuest playerQuest = PlayerQuests.GetPlayerQuest("AMULET_1");

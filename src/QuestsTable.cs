@@ -10,7 +10,6 @@ public class QuestsTable : TableBase {
         Table table = Tables.GetTable("quests");
         Hashtable columns = new Hashtable();
         ArrayList types = new ArrayList();
-        int lineId = 0;
         foreach (string line in table.lines) {
             string[] row = line.Split('\t');
             string name = row[0];
@@ -60,7 +59,6 @@ public class QuestsTable : TableBase {
 
                     types.Add(questType);
                 }
-                lineId++;
             }
         }
 

@@ -29,7 +29,7 @@ public class Scene : MonoBehaviour {
         GameObject[] list = FindObjectsOfType(typeof(GameObject)) as GameObject[];
         GameObject root = null;
         foreach (GameObject go in list) {
-            if (go.transform.parent == false && !go.name.Contains("Test") && go.name == "Entities") {
+            if (!go.transform.parent && !go.name.Contains("Test") && go.name == "Entities") {
                 root = go;
             }
         }

@@ -10,7 +10,6 @@ public class ShopTable : TableBase {
         Table table = Tables.GetTable("shop");
         Hashtable columns = new Hashtable();
         ArrayList types = new ArrayList();
-        int lineId = 0;
         foreach (string line in table.lines) {
             string[] row = line.Split('\t');
             string name = row[0];
@@ -33,7 +32,6 @@ public class ShopTable : TableBase {
                     entityType.price = GetPrices(entityType.priceValue);
                     types.Add(entityType);
                 }
-                lineId++;
             }
         }
 
