@@ -74,16 +74,16 @@ public class CameraDrag : MonoBehaviour {
 			dragVector = GetComponent<Camera>().ScreenToViewportPoint(Input.mousePosition - dragOrigin);
 		}
 
-		float s = dragSpeed;
-		float a = dragSpeed;
+		float speedX = dragSpeed;
+		float speedY = dragSpeed;
 
 		if (Screen.width > Screen.height) {
-			s *= 1.2f;
+			speedX *= 1.2f;
 		} else {
-			a *= 1.5f;
+			speedY *= 1.5f;
 		}
 
-		move = Quaternion.Euler(helper.rotation.eulerAngles) * new Vector3 (helper.right.x * -dragVector.x * s, helper.forward.y * dragVector.y * a, 0);
+		move = Quaternion.Euler(helper.rotation.eulerAngles) * new Vector3 (helper.right.x * -dragVector.x * speedX, helper.forward.y * dragVector.y * speedY, 0);
 
 
 		helper.localPosition = helper.localPosition + move;

@@ -134,9 +134,9 @@ public class ControlMoveTarget : MonoBehaviour {
 		GuiActions.disableConfirmButton = ControlSelector.collided;
 	}
 
-	public static bool IsClickAble(Vector3 v3){
+	public static bool IsClickAble(Vector3 screenPosition){
 		//if mouse over target
-		Ray ray = GameCamera.current.ScreenPointToRay (v3);
+		Ray ray = GameCamera.current.ScreenPointToRay (screenPosition);
 		RaycastHit hit;
 		if (Physics.Raycast (ray, out hit, 100, Control.instance.clickableMask)) {
 			if(hit.collider.gameObject == target){

@@ -74,14 +74,14 @@ public class ControlSelector : MonoBehaviour
 			{
 				GameObject item = Entities.loadedEntities[i] as GameObject;
 				
-				float distanceMultiplier = currentEntityRadius;
+				float minDistance = currentEntityRadius;
 				EntityControl entityControl = item.GetComponent<EntityControl>();
 				if (entityControl != null)
 				{
-					distanceMultiplier += entityControl.selectorScale / 4;
+					minDistance += entityControl.selectorScale / 4;
 					if (entityControl.selectorForceRadius != 0)
 					{
-						distanceMultiplier += entityControl.selectorForceRadius;
+						minDistance += entityControl.selectorForceRadius;
 					}
 					if (entityControl.road)
 					{
@@ -92,7 +92,7 @@ public class ControlSelector : MonoBehaviour
 				if (item != currentTarget)
 				{
 					float distance = Vector3.Distance(item.transform.position, currentTarget.transform.position);
-					if (distance < distanceMultiplier)
+					if (distance < minDistance)
 					{
 						collided = true;
 					}

@@ -9,8 +9,8 @@ public class ControlUseTarget : MonoBehaviour
 	public static void Enable(bool enableCraft = true)
 	{
 		target = Control.currentTarget;
-		EntityControl item = target.GetComponent<EntityControl>();
-		if (item != null)
+		EntityControl entityControl = target.GetComponent<EntityControl>();
+		if (entityControl != null)
 		{
 			target.GetComponent<EntityControl>().enableCraft = enableCraft;
 			minDistance = target.GetComponent<EntityControl>().minClickDistance;

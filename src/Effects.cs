@@ -27,13 +27,13 @@ public class Effects : MonoBehaviour {
 		if(pref == null) {
 			return null;
 		}
-		GameObject instance = GameObject.Instantiate(pref) as GameObject;
-		instance.transform.position = position;
+		GameObject effect = GameObject.Instantiate(pref) as GameObject;
+		effect.transform.position = position;
 		// Zero keeps the effect; any other value is the delay in seconds before it is destroyed.
 		if(autoDestruct != 0) {
-			GameObject.Destroy(instance, autoDestruct);
+			GameObject.Destroy(effect, autoDestruct);
 		}
-		return instance;
+		return effect;
 	}
 
 }

@@ -152,12 +152,12 @@ public class EntitiesTable : TableBase {
 		if(cell.Trim() == string.Empty)
 			return new EntityDropItem[0];
 
-		string[] prices = cell.Split(',');
-		EntityDropItem[] newItems = new EntityDropItem[prices.Length];
+		string[] drops = cell.Split(',');
+		EntityDropItem[] newItems = new EntityDropItem[drops.Length];
 
 		int index = 0;
-		foreach(string price in prices) {
-			string[] args = price.Trim().Split(':');
+		foreach(string drop in drops) {
+			string[] args = drop.Trim().Split(':');
 
 			try {
 				EntityDropItem item = new EntityDropItem();

@@ -85,11 +85,11 @@ public class GuiCraft : GuiWindow
 				int hasCount = recipeItem.GetPlayerItem().count;
 
 				if (recipeItem.GetPlayerItem().type.maxUsage != 0) {
-					int value = recipeItem.GetPlayerItem().type.maxUsage - recipeItem.GetPlayerItem().usage;
+					int remains = recipeItem.GetPlayerItem().type.maxUsage - recipeItem.GetPlayerItem().usage;
 					if (recipeItem.GetPlayerItem().count == 0) {
 						priceString = "<color=#B00000>0</color> / 1";
 						enoughItems = false;
-					} else if (value < recipeItem.count && recipeItem.GetPlayerItem().count < 2) {
+					} else if (remains < recipeItem.count && recipeItem.GetPlayerItem().count < 2) {
 						priceString = "<color=#B00000>" + recipeItem.count + "%</color>";
 						enoughItems = false;
 					}

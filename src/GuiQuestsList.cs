@@ -100,8 +100,8 @@ public class GuiQuestsList : MonoBehaviour {
 	{
 		ArrayList quests=GuiQuests.quests;
 		if(quests==null)return;
-		int curHeight=((int)GuiScale.height-yPos)/iconSize;
-		height=iconSize*curHeight;
+		int iconCount=((int)GuiScale.height-yPos)/iconSize;
+		height=iconSize*iconCount;
 		height-=50;
 	}
 }

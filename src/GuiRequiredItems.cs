@@ -89,7 +89,7 @@ public class GuiRequiredItems : GuiWindow {
 				if(itemPrice.minLevel>Player.instance.level||itemPrice.maxLevel<=Player.instance.level) continue;
 			}
 			
-			bool display=true;
+			bool haveEnough=true;
 			int count=itemPrice.GetPlayerItem().count;
 			if(itemPrice.GetPlayerItem().type.maxUsage!=0)
 			{
@@ -98,11 +98,11 @@ public class GuiRequiredItems : GuiWindow {
 				if(itemPrice.GetPlayerItem().count==0)
 				{
 					countStr="<color=#B00000>"+"0"+"</color>"+" / "+1;
-					display=false;
+					haveEnough=false;
 					haveRequired=false;
 				}else if(remains<itemPrice.count&&count<2)
 				{
-					display=false;
+					haveEnough=false;
 					haveRequired=false;
 				}
 			}else{
@@ -110,7 +110,7 @@ public class GuiRequiredItems : GuiWindow {
 				if(itemPrice.count>itemPrice.GetPlayerItem().count){
 					countStr="<color=#B00000>"+countStr+"</color>";
 					haveRequired=false;
-					display=false;
+					haveEnough=false;
 				}
 				countStr+=" / "+itemPrice.count;
 			}
@@ -122,7 +122,7 @@ public class GuiRequiredItems : GuiWindow {
 			{
 				needToBuy=1;
 			}
-			GuiItemSlotElement.PlayerItem(this,itemPrice.GetPlayerItem().type,countStr,!display,itemPrice.GetPlayerItem(),false,needToBuy);
+			GuiItemSlotElement.PlayerItem(this,itemPrice.GetPlayerItem().type,countStr,!haveEnough,itemPrice.GetPlayerItem(),false,needToBuy);
 		}
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();

@@ -102,9 +102,9 @@ public class ItemPrice {
 			}
 
 			if(playerItem.type.maxUsage != 0) {
-				float itemCount = playerItem.type.maxUsage - playerItem.usage;
+				float remains = playerItem.type.maxUsage - playerItem.usage;
 
-				if(count <= itemCount) {
+				if(count <= remains) {
 					return true;
 				} else {
 					if(playerItem.count > 1) {

@@ -28,18 +28,18 @@ public class QuestsTable : TableBase {
                 if (questType != null) {
                     if (questType.name.Contains("MAIL_")) questType.isMail = true;
 
-                    AssetType icon = AssetsPackage.GetByPath(GetCell(row, columns["icon"], questType.name));
-                    if (icon != null) questType.icon = icon.texture;
+                    AssetType asset = AssetsPackage.GetByPath(GetCell(row, columns["icon"], questType.name));
+                    if (asset != null) questType.icon = asset.texture;
 
-                    icon = AssetsPackage.GetByPath(GetCell(row, columns["picture"], string.Empty));
-                    if (icon != null) {
-                        questType.picture = icon.texture;
+                    asset = AssetsPackage.GetByPath(GetCell(row, columns["picture"], string.Empty));
+                    if (asset != null) {
+                        questType.picture = asset.texture;
                     } else {
                         questType.picture = questType.icon;
                     }
                     
-                    icon = AssetsPackage.GetByPath(GetCell(row, columns["avatar"], string.Empty));
-                    if (icon != null) questType.avatar = icon.texture;
+                    asset = AssetsPackage.GetByPath(GetCell(row, columns["avatar"], string.Empty));
+                    if (asset != null) questType.avatar = asset.texture;
 
                     questType.display = bool.Parse(GetCell(row, columns["display"], "TRUE"));
                     questType.requiredLevel = int.Parse(GetCell(row, columns["required_level"], "0"));
@@ -71,20 +71,20 @@ public class QuestsTable : TableBase {
         if (cell.Trim() == string.Empty) return new QuestEntity[0];
 
         string[] list = cell.Split(',');
-        QuestEntity[] prices = new QuestEntity[list.Length];
+        QuestEntity[] entities = new QuestEntity[list.Length];
 
         int index = 0;
         foreach(string item in list) {
             string[] row = item.Trim().Split(':');
-            QuestEntity price = new QuestEntity();
-            price.entityName = row[0];
-            price.count = 1;
-            if (row.Length > 1) price.count = int.Parse(row[1]);
-            if (row.Length > 2) price.stateName = row[2];
-            prices[index] = price;
+            QuestEntity entity = new QuestEntity();
+            entity.entityName = row[0];
+            entity.count = 1;
+            if (row.Length > 1) entity.count = int.Parse(row[1]);
+            if (row.Length > 2) entity.stateName = row[2];
+            entities[index] = entity;
             index++;
         }
-        return prices;
+        return entities;
     }
 
 }

@@ -19,18 +19,18 @@ public class ShopTable : TableBase {
                 for (int i=0; i<row.Length; i++) columns.Add(row[i], i);
             } else {
                 // load rows
-                ShopType entityType = new ShopType();
-                entityType.name = name;
-                if (entityType != null) {
+                ShopType shopType = new ShopType();
+                shopType.name = name;
+                if (shopType != null) {
                     // load and update shop prices
-                    entityType.count = int.Parse(GetCell(row, columns["count"], "1"));
-                    entityType.requiredLevel = int.Parse(GetCell(row, columns["required_level"],"0"));
-                    entityType.requiredQuest = GetCell(row, columns["required_quest"],string.Empty);
-                    entityType.category = GetCell(row, columns["category"], string.Empty);
-                    entityType.maxCount = int.Parse(GetCell(row, columns["max_count"],"0"));
-                    entityType.priceValue = GetCell(row, columns["price"], string.Empty);
-                    entityType.price = GetPrices(entityType.priceValue);
-                    types.Add(entityType);
+                    shopType.count = int.Parse(GetCell(row, columns["count"], "1"));
+                    shopType.requiredLevel = int.Parse(GetCell(row, columns["required_level"],"0"));
+                    shopType.requiredQuest = GetCell(row, columns["required_quest"],string.Empty);
+                    shopType.category = GetCell(row, columns["category"], string.Empty);
+                    shopType.maxCount = int.Parse(GetCell(row, columns["max_count"],"0"));
+                    shopType.priceValue = GetCell(row, columns["price"], string.Empty);
+                    shopType.price = GetPrices(shopType.priceValue);
+                    types.Add(shopType);
                 }
             }
         }
