@@ -20,7 +20,7 @@ public class Game : MonoBehaviour
 		instance = this;
 		if (!Application.isEditor) profileName = defaultProfileName;
 		StartCoroutine(StartGame());
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 
     public IEnumerator StartGame()

@@ -25,7 +25,7 @@ public class GuiQuestsList : MonoBehaviour {
 		instance=this;
 		Gui.ResizeEvent+=OnQuestsListResize;
 		PlayerQuests.QuestsUpdateEvent+=OnQuestsListResize;
-		height=GuiScale.height-100;
+		height=GuiScale.height-yPos;
 	}
 	
 	void OnGUI () {

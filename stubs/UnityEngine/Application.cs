@@ -41,6 +41,11 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public static class RenderSettings
 	{
 		public static Color ambientLight;
