@@ -1,4 +1,4 @@
-// Progress jobs of issue 7: the mailbox, experience and levels, daily rewards, promo codes.
+// The progress jobs: the mailbox, experience and levels, daily rewards, promo codes.
 using UnityEngine;
 using Xunit;
 
