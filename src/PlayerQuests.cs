@@ -76,7 +76,7 @@ public class PlayerQuests {
 			if(GetPlayerQuest(type.name) != null) continue;
 			if(type.requiredLevel > Player.GetLevel()) continue;
 			if(!IsQuestsCompleted(type.requiredQuests)) continue;
-			if(!IsSceneRequired(type.requiredScenes)) continue;
+			if(!IsRequiredSceneLoaded(type.requiredScenes)) continue;
 
 			PlayerQuest quest = new PlayerQuest(type);
 			quest.isNew = true;
@@ -96,7 +96,7 @@ public class PlayerQuests {
 		return true;
 	}
 
-	private static bool IsSceneRequired(string sceneNames) {
+	private static bool IsRequiredSceneLoaded(string sceneNames) {
 		if(sceneNames.Trim() == string.Empty) {
 			return true;
 		}
